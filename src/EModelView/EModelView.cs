@@ -182,5 +182,25 @@ namespace EModelView
         void Print5([In] bool ShowDialog, [MarshalAs(UnmanagedType.BStr), In] string FileNameInPrintQueue, [In] bool Shaded, [In] bool DraftQuality, [In] bool Color, [In] EMVPrintType printType, [In] double scale, [In] int centerOffsetX, [In] int centerOffsetY, [In] bool printAll, [In] int pageFirst, [In] int pageLast, [MarshalAs(UnmanagedType.BStr), In] string PrintToFileName);
     }
     #endregion
+
+    #region INTERFACE: EModelView._IEModelViewControlEvents_Event
+    /// <summary>_IEModelViewControlEvents_Event</summary>
+    public interface _IEModelViewControlEvents_Event
+    {
+        event _IEModelViewControlEvents_OnFinishedLoadingDocumentEventHandler OnFinishedLoadingDocument;
+        event _IEModelViewControlEvents_OnFailedLoadingDocumentEventHandler OnFailedLoadingDocument;
+        event _IEModelViewControlEvents_OnFinishedPrintingDocumentEventHandler OnFinishedPrintingDocument;
+        event _IEModelViewControlEvents_OnFailedPrintingDocumentEventHandler OnFailedPrintingDocument;
+        event _IEModelViewControlEvents_OnFinishedSavingDocumentEventHandler OnFinishedSavingDocument;
+        event _IEModelViewControlEvents_OnFailedSavingDocumentEventHandler OnFailedSavingDocument;
+    }
+    #endregion
+
+    #region INTERFACE: EModelView.EModelViewControl
+    /// <summary>EModelViewControl</summary>
+    public interface EModelViewControl : IEModelViewControl, _IEModelViewControlEvents_Event
+    {
+    }
+    #endregion
     #endregion
 }
