@@ -150,6 +150,58 @@ namespace eDrawingsX64Helper
             InitializeComponent();
         }
 
+        #region Start
+        /// <summary>
+        /// Reads the name=value arguments (verb, file, dst, printer, copies, pages, scale, bw,
+        /// orientation, log), joins the viewer's events and opens the drawing read-only.
+        /// </summary>
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            CFileTools fileTools = new CFileTools();
+            string sWrongArg = null;
+            m_PrintinScaleMode = glDefaultSCALEMODE;
+
+            string[] args = Environment.GetCommandLineArgs();
+            for (int i = 1; i < args.Length; i++)
+            {
+                int nEq = args[i].IndexOf('=');
+                if (nEq < 0)
+                    continue;
+                string sValue = args[i].Substring(nEq + 1);
+                try
+                {
+                    switch (args[i].Substring(0, nEq))
+                    {
+                        case "verb": m_sVerb = sValue; break;
+                        case "file": m_sDocumentFile = sValue; break;
+                        case "dst": m_sDstFilePath = fileTools.CreateUnicueFileName(sValue); break;
+                        case "printer": m_sPrinterName = sValue; break;
+                        case "copies": m_nCopyesToPrint = Convert.ToInt32(sValue); break;
+                        case "pages": m_PagesRange.LoadFromString(sValue); break;
+                        case "scale": m_PrintinScaleMode = (MEMVPrintType)Convert.ToInt32(sValue); break;
+                        case "bw": m_bBWMode = (sValue == "1"); break;
+                        case "orientation": n_PageOrientation = (EPageOrientation)Convert.ToInt32(sValue); break;
+                        case "log": sLogFilePath = sValue; break;
+                    }
+                }
+                catch
+                {
+                    sWrongArg = args[i];
+                }
+            }
+            if (sWrongArg != null)
+                CloseApp(0, "Form1_Load() failed. Wrong argument " + sWrongArg);
+
+            eDrawingControl1.eDrawingControlWrapper.OnFinishedLoadingDocument += eDrawingsControl_OnFinishedLoadingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OnFailedLoadingDocument += eDrawingsControl_OnFailedLoadingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OnFinishedPrintingDocument += eDrawingsControl_OnFinishedPrintingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OnFailedPrintingDocument += eDrawingsControl_OnFailedPrintingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OnFinishedSavingDocument += eDrawingsControl_OnFinishedSavingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OnFailedSavingDocument += eDrawingsControl_OnFailedSavingDocument;
+            eDrawingControl1.eDrawingControlWrapper.OpenDoc(m_sDocumentFile, false, false, true, "");
+        }
+        #endregion Start
+
         #region Print_functions
         private void MsgToLog(string msg)
         {
