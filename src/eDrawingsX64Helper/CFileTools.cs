@@ -61,7 +61,7 @@ namespace eDrawingsX64Helper
         /// Returns a path that does not exist yet. If the name is taken, " (1)", " (2)" and so on
         /// go before the extension, and the name is cut so the whole path stays within
         /// m_nMaxPathLen. For example, with "C:\out" and ".pdf" the name may have 218-(6+1+4)=207
-        /// chars, or 203 with " (1)".
+        /// chars, or 203 with " (1)". If not even one char of the name fits, the result is "".
         /// </summary>
         public string CreateUnicueFileName(string sSrcPath)
         {
@@ -81,6 +81,8 @@ namespace eDrawingsX64Helper
             {
                 string sSuffix = " (" + nSuffixN.ToString() + ")";
                 nMaxNameLen = m_nMaxPathLen - (sDir.Length + 1 + sSuffix.Length + sExt.Length );
+                if (nMaxNameLen < 1)
+                    return "";
                 sPath = Path.Combine(sDir, sName.Substring(0, Math.Min(sName.Length, nMaxNameLen)) + sSuffix + sExt);
                 nSuffixN++;
                 

@@ -108,7 +108,7 @@ namespace eDrawingsX64Helper
                         if (str[i] == ',')
                         {
                             AppendRange(str.Substring(nPrev, i-nPrev));
-                            nPrev = ++i;
+                            nPrev = i + 1;
                         }                   
                 }
 
@@ -129,6 +129,7 @@ namespace eDrawingsX64Helper
         private string m_sPrinterName;
         private Boolean m_bBWMode;
         private int m_nPrintedCopyes;
+        private int m_nPrintedRanges;
         private int m_nCopyesToPrint;
         private string m_sDstFilePath;
 
@@ -397,11 +398,15 @@ namespace eDrawingsX64Helper
         }
 
         /// <summary>
-        /// Each finished job counts one copy, and the document is printed again until
-        /// m_nCopyesToPrint is reached. A target of 0 or 1 gives a single print, then exit code 0.
+        /// In range mode each range is its own job, and a copy is done when the last of them has
+        /// finished. The document is printed again until m_nCopyesToPrint is reached. A target of
+        /// 0 or 1 gives a single print, then exit code 0.
         /// </summary>
         private void eDrawingsControl_OnFinishedPrintingDocument(string PrintJobName)
         {
+            if (!m_PagesRange.bPrintAll && ++m_nPrintedRanges < m_PagesRange.ranges.Count)
+                return;
+            m_nPrintedRanges = 0;
             m_nPrintedCopyes++;
             if (m_nPrintedCopyes < m_nCopyesToPrint)
             {

@@ -1,7 +1,8 @@
 // Stand-in for the CAD viewer's COM control, which this machine cannot host. It is not the viewer:
 // its drawing is any file that System.Drawing reads as an image, Save writes that image, and Print5
-// sends nothing to a printer but writes one line a job to standard output. Events come after the
-// call returns, posted to the thread that created the control, as the real control's do.
+// sends nothing to a printer but queues a job that writes one line to standard output. Jobs and
+// events come after the call returns, posted to the thread that created the control, as the real
+// control's do.
 using System;
 using System.Drawing;
 using System.Threading;
@@ -94,10 +95,14 @@ namespace EModelView
                 Raise(delegate { if (OnFailedPrintingDocument != null) OnFailedPrintingDocument(FileNameInPrintQueue); });
                 return;
             }
-            Console.WriteLine("print job={0} printer={1} orientation={2} paper={3}x{4} type={5} color={6} pages={7}",
+            string sJob = string.Format("print job={0} printer={1} orientation={2} paper={3}x{4} type={5} color={6} pages={7}",
                 FileNameInPrintQueue, m_sPrinter, m_Orientation, m_nPaperLength, m_nPaperWidth, printType, Color,
                 printAll ? "all" : pageFirst + "-" + pageLast);
-            Raise(delegate { if (OnFinishedPrintingDocument != null) OnFinishedPrintingDocument(FileNameInPrintQueue); });
+            Raise(delegate
+            {
+                Console.WriteLine(sJob);
+                if (OnFinishedPrintingDocument != null) OnFinishedPrintingDocument(FileNameInPrintQueue);
+            });
         }
     }
 }

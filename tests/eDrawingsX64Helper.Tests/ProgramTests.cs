@@ -100,6 +100,9 @@ namespace eDrawingsX64Helper.Tests
             Assert.Equal(4, CountLines(sOut, "printer=Plotter orientation=eLandscape paper=11690x8270 type=eWYSIWYG color=False"));
             Assert.Equal(2, CountLines(sOut, "pages=1-2"));
             Assert.Equal(2, CountLines(sOut, "pages=4-4"));
+
+            Assert.Equal(0, Run(out sOut, "verb=print", "file=" + sDrawing, "printer=Plotter", "pages=1-2,4"));
+            Assert.Equal(1, CountLines(sOut, "pages=4-4"));
         }
 
         [Fact]
