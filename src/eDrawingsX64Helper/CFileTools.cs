@@ -63,7 +63,7 @@ namespace eDrawingsX64Helper
         /// m_nMaxPathLen. For example, with "C:\out" and ".pdf" the name may have 218-(6+1+4)=207
         /// chars, or 203 with " (1)". If not even one char of the name fits, the result is "".
         /// </summary>
-        public string CreateUnicueFileName(string sSrcPath)
+        public string CreateUniqueFileName(string sSrcPath)
         {
             string sDir = GetFileDirectory(sSrcPath);
             string sExt = GetFileExt(sSrcPath);

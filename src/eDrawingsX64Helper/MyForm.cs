@@ -125,12 +125,12 @@ namespace eDrawingsX64Helper
 
         private string m_sVerb;
         private string m_sDocumentFile;
-        private MEMVPrintType m_PrintinScaleMode;
+        private MEMVPrintType m_PrintingScaleMode;
         private string m_sPrinterName;
         private Boolean m_bBWMode;
-        private int m_nPrintedCopyes;
+        private int m_nPrintedCopies;
         private int m_nPrintedRanges;
-        private int m_nCopyesToPrint;
+        private int m_nCopiesToPrint;
         private string m_sDstFilePath;
 
 
@@ -138,7 +138,7 @@ namespace eDrawingsX64Helper
         #endregion Variables
         private PagesRangeType m_PagesRange = new PagesRangeType();
         public enum EPageOrientation { Portrait = 1, Landscape = 2, Autorotate = -1 }
-        private EPageOrientation n_PageOrientation = EPageOrientation.Autorotate;
+        private EPageOrientation m_PageOrientation = EPageOrientation.Autorotate;
 
         private System.ComponentModel.IContainer components;
         private eDrawingHostControl.eDrawingControl eDrawingControl1;
@@ -160,7 +160,7 @@ namespace eDrawingsX64Helper
         {
             CFileTools fileTools = new CFileTools();
             string sWrongArg = null;
-            m_PrintinScaleMode = glDefaultSCALEMODE;
+            m_PrintingScaleMode = glDefaultSCALEMODE;
 
             string[] args = Environment.GetCommandLineArgs();
             for (int i = 1; i < args.Length; i++)
@@ -175,13 +175,13 @@ namespace eDrawingsX64Helper
                     {
                         case "verb": m_sVerb = sValue; break;
                         case "file": m_sDocumentFile = sValue; break;
-                        case "dst": m_sDstFilePath = fileTools.CreateUnicueFileName(sValue); break;
+                        case "dst": m_sDstFilePath = fileTools.CreateUniqueFileName(sValue); break;
                         case "printer": m_sPrinterName = sValue; break;
-                        case "copies": m_nCopyesToPrint = Convert.ToInt32(sValue); break;
+                        case "copies": m_nCopiesToPrint = Convert.ToInt32(sValue); break;
                         case "pages": m_PagesRange.LoadFromString(sValue); break;
-                        case "scale": m_PrintinScaleMode = (MEMVPrintType)Convert.ToInt32(sValue); break;
+                        case "scale": m_PrintingScaleMode = (MEMVPrintType)Convert.ToInt32(sValue); break;
                         case "bw": m_bBWMode = (sValue == "1"); break;
-                        case "orientation": n_PageOrientation = (EPageOrientation)Convert.ToInt32(sValue); break;
+                        case "orientation": m_PageOrientation = (EPageOrientation)Convert.ToInt32(sValue); break;
                         case "log": sLogFilePath = sValue; break;
                     }
                 }
@@ -267,7 +267,7 @@ namespace eDrawingsX64Helper
             try
             {
 
-                switch (n_PageOrientation)
+                switch (m_PageOrientation)
                 {
                     case EPageOrientation.Landscape:
                         PageOrientation = EMVPrintOrientation.eLandscape;
@@ -312,7 +312,7 @@ namespace eDrawingsX64Helper
                 {
                     // The colour flag is the inverse of m_bBWMode. The cast to EMVPrintType holds
                     // only while both enums keep the same numbers.
-                    eDrawingControl1.eDrawingControlWrapper.Print5(false, sFileName, false, false, m_bBWMode != true, (EMVPrintType)m_PrintinScaleMode, 0, 0, 0, true, 0, 0, "");
+                    eDrawingControl1.eDrawingControlWrapper.Print5(false, sFileName, false, false, m_bBWMode != true, (EMVPrintType)m_PrintingScaleMode, 0, 0, 0, true, 0, 0, "");
                 }
                 else
                 {
@@ -323,7 +323,7 @@ namespace eDrawingsX64Helper
                         
                     for(int i = 0; i < m_PagesRange.ranges.Count; i++)
                     {
-                        eDrawingControl1.eDrawingControlWrapper.Print5(false, sFileName, false, false, m_bBWMode != true, (EMVPrintType)m_PrintinScaleMode, 0, 0, 0, false, m_PagesRange.ranges[i].nPageFirst, m_PagesRange.ranges[i].nPageLast, "");
+                        eDrawingControl1.eDrawingControlWrapper.Print5(false, sFileName, false, false, m_bBWMode != true, (EMVPrintType)m_PrintingScaleMode, 0, 0, 0, false, m_PagesRange.ranges[i].nPageFirst, m_PagesRange.ranges[i].nPageLast, "");
                     }
                 }
             }
@@ -388,18 +388,18 @@ namespace eDrawingsX64Helper
         /// </summary>
         private void eDrawingsControl_OnFailedPrintingDocument(string PrintJobName)
         {
-            if (m_PrintinScaleMode == MEMVPrintType.eWYSIWYG)
+            if (m_PrintingScaleMode == MEMVPrintType.eWYSIWYG)
             {
                 CloseDrawing();
                 CloseApp(0,"eDrawingsControl_OnFailedPrintingDocument("+PrintJobName+")");
             }
-            m_PrintinScaleMode = MEMVPrintType.eWYSIWYG;
+            m_PrintingScaleMode = MEMVPrintType.eWYSIWYG;
             PrintDrawing(m_sDocumentFile);
         }
 
         /// <summary>
         /// In range mode each range is its own job, and a copy is done when the last of them has
-        /// finished. The document is printed again until m_nCopyesToPrint is reached. A target of
+        /// finished. The document is printed again until m_nCopiesToPrint is reached. A target of
         /// 0 or 1 gives a single print, then exit code 0.
         /// </summary>
         private void eDrawingsControl_OnFinishedPrintingDocument(string PrintJobName)
@@ -407,8 +407,8 @@ namespace eDrawingsX64Helper
             if (!m_PagesRange.bPrintAll && ++m_nPrintedRanges < m_PagesRange.ranges.Count)
                 return;
             m_nPrintedRanges = 0;
-            m_nPrintedCopyes++;
-            if (m_nPrintedCopyes < m_nCopyesToPrint)
+            m_nPrintedCopies++;
+            if (m_nPrintedCopies < m_nCopiesToPrint)
             {
                 PrintDrawing(m_sDocumentFile);
                 
