@@ -448,9 +448,6 @@ namespace eDrawingsX64Helper
             base.Dispose(disposing);
         }
 
-        /// <summary>
-        /// EnableFeatures 32 is EMVEnableFeatures.eMVSimplifiedUI.
-        /// </summary>
         private void InitializeComponent()
         {
             this.eDrawingControl1 = new eDrawingHostControl.eDrawingControl();
@@ -459,7 +456,7 @@ namespace eDrawingsX64Helper
             // eDrawingControl1
             // 
             this.eDrawingControl1.BackColor = System.Drawing.Color.White;
-            this.eDrawingControl1.EnableFeatures = 32;
+            this.eDrawingControl1.EnableFeatures = (int)EMVEnableFeatures.eMVSimplifiedUI;
             this.eDrawingControl1.Location = new System.Drawing.Point(1, 1);
             this.eDrawingControl1.Name = "eDrawingControl1";
             this.eDrawingControl1.Size = new System.Drawing.Size(802, 551);
