@@ -1,6 +1,6 @@
 namespace EModelView
 {
-    #region Compiled types (Nature: SOURCECODE ; OriginalLocation: source ; Language: CSHARP)
+    #region Viewer control types
     using System;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
@@ -8,14 +8,13 @@ namespace EModelView
     using System.Runtime.InteropServices.ComTypes;
 
     #region ENUM: EModelView.EMVEnableFeatures
-    /// <summary>EMVEnableFeatures</summary>
+    /// <summary>
+    /// Each value is a single bit, so features combine with bitwise OR. For example, 32 | 16384
+    /// = 16416 enables eMVSimplifiedUI and eMVEnableSilentMode together.
+    /// </summary>
     [TypeIdentifier("A6045C6E-4A75-4319-BDF0-8C6C718C404C", "EModelView.EMVEnableFeatures")]
     public enum EMVEnableFeatures
     {
-        /// <summary>
-        /// Each value is a single bit, so features combine with bitwise OR. For example, 32 | 16384
-        /// = 16416 enables eMVSimplifiedUI and eMVEnableSilentMode together.
-        /// </summary>
         eMVTriad = 1,
         eMVSuppressSavePrompt = 2,
         eMVSuppressMarkupFileOpen = 4,
@@ -125,15 +124,14 @@ namespace EModelView
     #endregion
 
     #region INTERFACE: EModelView.IEModelViewControl
-    /// <summary>IEModelViewControl</summary>
+    /// <summary>
+    /// The DispIds and the interface Guid must match the control's type library. TypeIdentifier
+    /// ties this local declaration to the library type by GUID and name, so it is treated as
+    /// the same type.
+    /// </summary>
     [ComImport, TypeIdentifier, Guid("5178239B-09B6-4CB7-A0A0-F59F60899BF2")]
     public interface IEModelViewControl
     {
-        /// <summary>
-        /// The DispIds and the interface Guid must match the control's type library. TypeIdentifier
-        /// ties this local declaration to the library type by GUID and name, so it is treated as
-        /// the same type.
-        /// </summary>
         [DispId(16)]
         void OpenDoc([MarshalAs(UnmanagedType.BStr), In] string FileName, [In] bool IsTemp, [In] bool PromptToSave, [In] bool ReadOnly, [MarshalAs(UnmanagedType.BStr), In] string CommandString);
 
